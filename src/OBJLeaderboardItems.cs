@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class OBJLeaderboardItems {
+
+	public List<OBJLeaderboardItem> items;
+
+}
