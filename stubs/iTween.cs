@@ -35,10 +35,8 @@ public class iTween : MonoBehaviour {
             return;
         }
         t = Math.Min(t, 1f);
-        if (EaseType.easeOutSine.Equals(this.args["easetype"])) {
-            t = (float)Math.Sin(t * Math.PI / 2);
-        }
-        (this.args["onupdate"] as Action<object>)?.Invoke(from + (to - from) * t);
+        float eased = EaseType.easeOutSine.Equals(this.args["easetype"]) ? (float)Math.Sin(t * Math.PI / 2) : t;
+        (this.args["onupdate"] as Action<object>)?.Invoke(from + (to - from) * eased);
         if (t >= 1f) {
             Destroy(this);
             (this.args["oncomplete"] as Action<object>)?.Invoke(to);
