@@ -102,7 +102,7 @@ public class Score : MonoBehaviour {
         Debug.Log("There was an error sending request: " + data.error);
     } else {
         if (!data.text.Equals("ERROR") && !data.text.Equals(String.Empty)) {
-          string jsonStringReady = System.Text.Encoding.Default.GetString(Convert.FromBase64String(data.text));
+          string jsonStringReady = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(data.text));
           OBJLeaderboardItems leaderboardItems = JsonUtility.FromJson<OBJLeaderboardItems>("{\"items\":" + jsonStringReady + "}");
 
           GameObject LeaderboardContent = GameObject.Find("LeaderboardContent");
